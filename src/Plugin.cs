@@ -225,12 +225,12 @@ namespace FrogCat
             // Uses the Saint class-mechanics hook to fire the grapple tongue on a fresh jump press
             // while airborne. The long condition rules out every climbing, crawling, swimming and
             // shortcut state, and the case where pickup is held, which grabInsect uses instead.
-            // This hook runs for every class and does not check for frogcat.
+            // The game runs this hook for every class, so it checks for frogcat first.
             On.Player.ClassMechanicsSaint += delegate (On.Player.orig_ClassMechanicsSaint orig, Player self)
             {
                 // Comparing input[0] against input[1] makes the shot trigger only on the tick jump
                 // is first pressed, not while it is held.
-                if (self.input[0].jmp && !self.input[1].jmp && !self.input[0].pckp && self.canJump <= 0 && self.bodyMode != Player.BodyModeIndex.Crawl && self.animation != Player.AnimationIndex.ClimbOnBeam && self.animation != Player.AnimationIndex.AntlerClimb && self.animation != Player.AnimationIndex.HangFromBeam && self.Consious && self.tongue.mode == Player.Tongue.Mode.Retracted && self.bodyMode != Player.BodyModeIndex.CorridorClimb && !self.corridorDrop && self.bodyMode != Player.BodyModeIndex.ClimbIntoShortCut && self.bodyMode != Player.BodyModeIndex.WallClimb && self.bodyMode != Player.BodyModeIndex.Swimming && self.animation != Player.AnimationIndex.VineGrab && self.animation != Player.AnimationIndex.ZeroGPoleGrab && !self.monkAscension)
+                if (self.SlugCatClass == frogcat && self.input[0].jmp && !self.input[1].jmp && !self.input[0].pckp && self.canJump <= 0 && self.bodyMode != Player.BodyModeIndex.Crawl && self.animation != Player.AnimationIndex.ClimbOnBeam && self.animation != Player.AnimationIndex.AntlerClimb && self.animation != Player.AnimationIndex.HangFromBeam && self.Consious && self.tongue.mode == Player.Tongue.Mode.Retracted && self.bodyMode != Player.BodyModeIndex.CorridorClimb && !self.corridorDrop && self.bodyMode != Player.BodyModeIndex.ClimbIntoShortCut && self.bodyMode != Player.BodyModeIndex.WallClimb && self.bodyMode != Player.BodyModeIndex.Swimming && self.animation != Player.AnimationIndex.VineGrab && self.animation != Player.AnimationIndex.ZeroGPoleGrab && !self.monkAscension)
                 {
                     // The default aim is forward and upward. For example, with flipDirection 1 the
                     // vector (1, 0.7) normalizes to about (0.82, 0.57).

@@ -15,11 +15,10 @@ namespace FrogCat
     public class Plugin : BepInEx.BaseUnityPlugin
     {
         /// <summary>
-        /// Tongue mode used only by this mod for a tongue shot at an insect. It is never assigned a
-        /// value in the code shown, so every comparison against it depends on what it holds at run
-        /// time.
+        /// Tongue mode used only by this mod for a tongue shot at an insect. It is registered with
+        /// the game's extensible enum, as the character name is.
         /// </summary>
-        public static Player.Tongue.Mode ShootingOutFrog;
+        public static Player.Tongue.Mode ShootingOutFrog = new Player.Tongue.Mode("ShootingOutFrog", true);
         /// <summary>
         /// Registers the character name with the game's extensible enum. The true argument adds it
         /// to the registry, so every comparison against frogcat in the hooks matches players

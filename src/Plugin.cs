@@ -843,7 +843,7 @@ namespace FrogCat
             On.PlayerGraphics.ApplyPalette += delegate (On.PlayerGraphics.orig_ApplyPalette orig, PlayerGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, RoomPalette palette)
             {
                 orig(self, sLeaser, rCam, palette);
-                if (self.player.SlugCatClass == frogcat)
+                if (!rCam.room.game.DEBUGMODE && self.player.SlugCatClass == frogcat)
                 {
                     float num = 0.95f;
                     float num2 = 1f;

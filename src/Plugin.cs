@@ -856,10 +856,7 @@ namespace FrogCat
                         if (self.useJollyColor)
                         {
                             Color color = PlayerGraphics.JollyColor(self.player.playerState.playerNumber, 2);
-                            // The jolly colour's RGB values are used directly as hue, saturation
-                            // and lightness. Custom colours, by contrast, are converted with
-                            // RGB2HSL first.
-                            vector = new Vector3(color.r, color.g, color.b);
+                            vector = Custom.RGB2HSL(color);
                         }
                         else
                         {

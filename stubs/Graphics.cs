@@ -96,17 +96,9 @@ public class PlayerGraphics : GraphicsModule
 {
     public class RopeSegment
     {
-        public int index;
-        public PlayerGraphics pGraphics;
         public Vector2 pos, lastPos, vel;
         public bool claimedForBend;
-
-        public RopeSegment(int index, PlayerGraphics pGraphics)
-        {
-            this.index = index;
-            this.pGraphics = pGraphics;
-            pos = lastPos = pGraphics.player.mainBodyChunk.pos;
-        }
+        public RopeSegment(int index, PlayerGraphics pGraphics) { pos = lastPos = pGraphics.player.mainBodyChunk.pos; }
 
         public void Update()
         {

@@ -59,10 +59,9 @@ public class PlayerState : CreatureState
 public class BodyChunk
 {
     public PhysicalObject owner;
-    public int index;
     public Vector2 pos, lastPos, vel;
     public float rad, mass;
-    public BodyChunk(PhysicalObject owner, int index, float rad, float mass) { this.owner = owner; this.index = index; this.rad = rad; this.mass = mass; }
+    public BodyChunk(PhysicalObject owner, float rad, float mass) { this.owner = owner; this.rad = rad; this.mass = mass; }
 }
 
 public class PhysicalObject : UpdatableAndDeletable
@@ -80,7 +79,7 @@ public class PhysicalObject : UpdatableAndDeletable
         bodyChunks = new BodyChunk[chunkMasses.Length];
         for (int i = 0; i < bodyChunks.Length; i++)
         {
-            bodyChunks[i] = new BodyChunk(this, i, 5f + 5f * chunkMasses[i], chunkMasses[i]);
+            bodyChunks[i] = new BodyChunk(this, 5f + 5f * chunkMasses[i], chunkMasses[i]);
         }
     }
 
@@ -115,8 +114,7 @@ public class Creature : PhysicalObject
     {
         public Creature grabber;
         public PhysicalObject grabbed;
-        public int graspUsed;
-        public Grasp(Creature grabber, PhysicalObject grabbed, int graspUsed) { this.grabber = grabber; this.grabbed = grabbed; this.graspUsed = graspUsed; }
+        public Grasp(Creature grabber, PhysicalObject grabbed, int graspUsed) { this.grabber = grabber; this.grabbed = grabbed; }
     }
 
     public AbstractCreature abstractCreature;

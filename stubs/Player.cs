@@ -166,7 +166,7 @@ public class Player : Creature
 
         public Player player;
         public BodyChunk baseChunk, attachedChunk;
-        public int tongueNum, attachedTime;
+        public int attachedTime;
         public Mode mode = Mode.Retracted;
         public Vector2 pos, lastPos, vel, terrainStuckPos;
         public float elastic, requestedRopeLength, onRopePos, maxRopeLength = 200f, idealRopeLength = 120f, baseIdealRopeLength = 120f;
@@ -177,7 +177,6 @@ public class Player : Creature
         public Tongue(Player player, int tongueNum)
         {
             this.player = player;
-            this.tongueNum = tongueNum;
             baseChunk = player.mainBodyChunk;
             pos = lastPos = baseChunk.pos;
             rope = new Rope(pos, pos);

@@ -180,21 +180,3 @@ public class RainCycle
     /// <summary>The cycle's minutes in ticks, 40 to a second.</summary>
     public int GetDesiredCycleLength() => HookChain<On.RainCycle.orig_GetDesiredCycleLength>.Of(On.RainCycle.GetDesiredCycleLength, self => (int)(self.minutes * 60f * 40f))(this);
 }
-
-namespace Menu
-{
-    public class SlugcatSelectMenu
-    {
-        public List<SlugcatStats.Name> slugcatColorOrder;
-        public SlugcatSelectMenu() { SetSlugcatColorOrder(); }
-
-        public void SetSlugcatColorOrder() => HookChain<On.Menu.SlugcatSelectMenu.orig_SetSlugcatColorOrder>.Of(On.Menu.SlugcatSelectMenu.SetSlugcatColorOrder, self =>
-        {
-            self.slugcatColorOrder = new List<SlugcatStats.Name> { SlugcatStats.Name.White, SlugcatStats.Name.Yellow, SlugcatStats.Name.Red };
-            if (ModManager.MSC)
-            {
-                self.slugcatColorOrder.AddRange(new[] { MoreSlugcatsEnums.SlugcatStatsName.Rivulet, MoreSlugcatsEnums.SlugcatStatsName.Artificer, MoreSlugcatsEnums.SlugcatStatsName.Saint });
-            }
-        })(this);
-    }
-}

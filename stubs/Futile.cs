@@ -61,7 +61,7 @@ public class TriangleMesh : FSprite
         int count = 0;
         foreach (Triangle t in triangles)
         {
-            count = Mathf.RoundToInt(Mathf.Max(count, Mathf.Max(t.a, Mathf.Max(t.b, t.c)) + 1));
+            count = System.Math.Max(count, System.Math.Max(t.a, System.Math.Max(t.b, t.c)) + 1);
         }
         vertices = new Vector2[count];
         verticeColors = customColor ? new Color[count] : null;

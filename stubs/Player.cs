@@ -66,7 +66,7 @@ public class Player : Creature
             flipDirection = input[0].x;
         }
         BodyChunk low = bodyChunks[1];
-        canJump = room.GetTile(room.GetTilePosition(low.pos - new Vector2(0f, low.rad + 1f))).Solid ? 5 : System.Math.Max(0, canJump - 1);
+        canJump = room.GetTile(Room.GetTilePosition(low.pos - new Vector2(0f, low.rad + 1f))).Solid ? 5 : System.Math.Max(0, canJump - 1);
         bodyMode = canJump > 0 ? BodyModeIndex.Stand : BodyModeIndex.Default;
         GrabUpdate(eu);
         ClassMechanicsSaint();

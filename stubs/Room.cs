@@ -41,7 +41,7 @@ public class Room
     /// <summary>Outside the grid is solid.</summary>
     public Tile GetTile(int x, int y) => x >= 0 && y >= 0 && x < Tiles.GetLength(0) && y < Tiles.GetLength(1) ? Tiles[x, y] : new Tile { Terrain = Tile.TerrainType.Solid };
     public Tile GetTile(IntVector2 pos) => GetTile(pos.x, pos.y);
-    public IntVector2 GetTilePosition(Vector2 pos) => new IntVector2((int)System.Math.Floor(pos.x / 20f), (int)System.Math.Floor(pos.y / 20f));
+    public static IntVector2 GetTilePosition(Vector2 pos) => new IntVector2((int)System.Math.Floor(pos.x / 20f), (int)System.Math.Floor(pos.y / 20f));
     public Vector2 MiddleOfTile(IntVector2 pos) => new Vector2(pos.x * 20f + 10f, pos.y * 20f + 10f);
     public FloatRect TileRect(IntVector2 pos) => new FloatRect(pos.x * 20f, pos.y * 20f, pos.x * 20f + 20f, pos.y * 20f + 20f);
 
@@ -113,15 +113,15 @@ public static class SharedPhysics
     public static List<IntVector2> RayTracedTilesArray(Vector2 a, Vector2 b)
     {
         List<IntVector2> tiles = new List<IntVector2>();
-        int x = (int)System.Math.Floor(a.x / 20f), y = (int)System.Math.Floor(a.y / 20f);
-        int endX = (int)System.Math.Floor(b.x / 20f), endY = (int)System.Math.Floor(b.y / 20f);
+        IntVector2 start = Room.GetTilePosition(a), end = Room.GetTilePosition(b);
+        int x = start.x, y = start.y;
         Vector2 d = b - a;
         int stepX = d.x > 0f ? 1 : -1, stepY = d.y > 0f ? 1 : -1;
         float nextX = d.x != 0f ? ((x + (stepX > 0 ? 1 : 0)) * 20f - a.x) / d.x : float.PositiveInfinity;
         float nextY = d.y != 0f ? ((y + (stepY > 0 ? 1 : 0)) * 20f - a.y) / d.y : float.PositiveInfinity;
         float deltaX = d.x != 0f ? 20f / Mathf.Abs(d.x) : float.PositiveInfinity, deltaY = d.y != 0f ? 20f / Mathf.Abs(d.y) : float.PositiveInfinity;
         tiles.Add(new IntVector2(x, y));
-        while ((x != endX || y != endY) && tiles.Count < 10000)
+        while ((x != end.x || y != end.y) && tiles.Count < 10000)
         {
             if (nextX < nextY)
             {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Frogcat.Tests
 {
-    /// <summary>Jobs 9-10: drawing the body and tongue, and the tongue's colours.</summary>
+    /// <summary>Drawing the body and tongue, and the tongue's colours.</summary>
     public class DrawingTests : HostTest
     {
         static PlayerGraphics GraphicsOf(Player player) => player.graphicsModule as PlayerGraphics;

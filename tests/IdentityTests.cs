@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Frogcat.Tests
 {
-    /// <summary>Jobs 2-5: select menu and identity, stats, food, story start.</summary>
+    /// <summary>Select menu and identity, stats, food, story start.</summary>
     public class IdentityTests : HostTest
     {
         static readonly SlugcatStats.Name Rivulet = MoreSlugcatsEnums.SlugcatStatsName.Rivulet, White = SlugcatStats.Name.White;

@@ -5,7 +5,7 @@ using Mode = Player.Tongue.Mode;
 
 namespace Frogcat.Tests
 {
-    /// <summary>Job 8: the insect tongue on a pick-up press.</summary>
+    /// <summary>The insect tongue on a pick-up press.</summary>
     public class InsectTests : HostTest
     {
         static readonly Player.InputPackage PickUp = new Player.InputPackage { pckp = true }, None = new Player.InputPackage();

@@ -5,7 +5,7 @@ using Mode = Player.Tongue.Mode;
 
 namespace Frogcat.Tests
 {
-    /// <summary>Jobs 6-7: the tongue and the grapple on a mid-air jump.</summary>
+    /// <summary>The tongue and the grapple on a mid-air jump.</summary>
     public class TongueTests : HostTest
     {
         static readonly Player.InputPackage Jump = new Player.InputPackage { jmp = true }, JumpUp = new Player.InputPackage { jmp = true, y = 1 };

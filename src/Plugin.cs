@@ -56,7 +56,7 @@ namespace FrogCat
             // Any valid distance is at least 0, so the marker cannot be confused with a real
             // result.
             returnData.distance = -1;
-            returnData.pos = new Vector2(0, 0);
+            returnData.pos = Vector2.zero;
             // Defaults to true so an empty result looks like a cosmetic hit with a null reference.
             // Callers therefore check the reference for null as well as checking the distance.
             returnData.isCosmeticInsect = true;
@@ -79,8 +79,7 @@ namespace FrogCat
                         }
                     }
                 }
-                List<List<PhysicalObject>> _physicalObjects = room.physicalObjects;
-                foreach (List<PhysicalObject> physicalObjects in _physicalObjects)
+                foreach (List<PhysicalObject> physicalObjects in room.physicalObjects)
                 {
                     foreach (PhysicalObject physicalObject in physicalObjects)
                     {
@@ -233,8 +232,7 @@ namespace FrogCat
                 {
                     // The default aim is forward and upward. For example, with flipDirection 1 the
                     // vector (1, 0.7) normalizes to about (0.82, 0.57).
-                    Vector2 vector = new Vector2((float)self.flipDirection, 0.7f);
-                    Vector2 normalized = vector.normalized;
+                    Vector2 normalized = new Vector2(self.flipDirection, 0.7f).normalized;
                     if (self.input[0].y > 0)
                     {
                         normalized = new Vector2(0f, 1f);
@@ -312,8 +310,7 @@ namespace FrogCat
                         new TriangleMesh.Triangle(10, 11, 12),
                         new TriangleMesh.Triangle(11, 12, 13)
                     };
-                    TriangleMesh triangleMesh = new TriangleMesh("Futile_White", array, false, false);
-                    sLeaser.sprites[2] = triangleMesh;
+                    sLeaser.sprites[2] = new TriangleMesh("Futile_White", array, false, false);
                     sLeaser.sprites[3] = new FSprite("HeadA0", true);
                     sLeaser.sprites[4] = new FSprite("LegsA0", true);
                     sLeaser.sprites[4].anchorY = 0.25f;
@@ -354,7 +351,7 @@ namespace FrogCat
                 if (!rCam.room.game.DEBUGMODE && self.player.SlugCatClass == frogcat)
                 {
                     // Breathing phase, mapped from a sine wave into the range 0 to 1.
-                    var num = 0.5f + 0.5f * Mathf.Sin(Mathf.Lerp(self.lastBreath, self.breath, timeStacker) * 3.1415927f * 2f);
+                    var num = 0.5f + 0.5f * Mathf.Sin(Mathf.Lerp(self.lastBreath, self.breath, timeStacker) * Mathf.PI * 2f);
                     // Re-applies the palette while malnourishment fades or hypothermia is present,
                     // so the colours move with those values instead of staying as set at load.
                     if ((self.malnourished > 0f && !self.player.Malnourished) || ((self.owner as Player).abstractCreature.Hypothermia > 0f))
@@ -430,13 +427,13 @@ namespace FrogCat
                         num5 = 7;
                         // The 7 is at once blended toward 4 as the character curls up to sleep,
                         // and the result is clamped to the frame range 0 to 8.
-                        num5 = Custom.IntClamp((int)Mathf.Lerp((float)num5, 4f, self.player.sleepCurlUp), 0, 8);
+                        num5 = Custom.IntClamp((int)Mathf.Lerp(num5, 4f, self.player.sleepCurlUp), 0, 8);
                     }
                     Vector2 vector6 = Vector2.Lerp(self.lastLookDir, self.lookDirection, timeStacker) * 3f * (1f - self.player.sleepCurlUp);
                     if (self.player.sleepCurlUp > 0f)
                     {
                         sLeaser.sprites[9].scaleX = Mathf.Sign(vector.x - vector2.x);
-                        (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + Custom.IntClamp((int)Mathf.Lerp((float)num5, 1f, self.player.sleepCurlUp), 0, 8).ToString());
+                        (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + Custom.IntClamp((int)Mathf.Lerp(num5, 1f, self.player.sleepCurlUp), 0, 8).ToString());
                         sLeaser.sprites[9].rotation = num4 * (1f - self.player.sleepCurlUp);
                         num4 = Mathf.Lerp(num4, 45f * Mathf.Sign(vector.x - vector2.x), self.player.sleepCurlUp);
                         vector3.y += 1f * self.player.sleepCurlUp;
@@ -491,7 +488,7 @@ namespace FrogCat
                             {
                                 sLeaser.sprites[9].scaleX = Mathf.Sign(vector6.x);
                             }
-                                                        (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + Mathf.RoundToInt(Mathf.Abs(Custom.AimFromOneVectorToAnother(new Vector2(0f, 0f), a2) / 22.5f)).ToString());
+                            (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + Mathf.RoundToInt(Mathf.Abs(Custom.AimFromOneVectorToAnother(Vector2.zero, a2) / 22.5f)).ToString());
                         }
                         sLeaser.sprites[9].rotation = 0f;
                     }
@@ -508,7 +505,7 @@ namespace FrogCat
                     {
                         sLeaser.sprites[0].scaleX += 0.35f;
                         sLeaser.sprites[1].rotation += 0.1f;
-                        (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + 5.ToString());
+                        (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + "5");
                         sLeaser.sprites[9].rotation = num4 + 0.2f;
                         vector3.y -= 1.9f;
                         num4 = Mathf.Lerp(num4, 45f * Mathf.Sign(vector.x - vector2.x), 0.7f);
@@ -532,18 +529,18 @@ namespace FrogCat
                     sLeaser.sprites[4].x = vector7.x - camPos.x;
                     sLeaser.sprites[4].y = vector7.y - camPos.y;
                     // The legs point opposite to legsDirection.
-                    sLeaser.sprites[4].rotation = Custom.AimFromOneVectorToAnother(self.legsDirection, new Vector2(0f, 0f));
+                    sLeaser.sprites[4].rotation = Custom.AimFromOneVectorToAnother(self.legsDirection, Vector2.zero);
                     sLeaser.sprites[4].isVisible = true;
                     string elementName = "LegsAAir0";
                     if (self.player.bodyMode == Player.BodyModeIndex.Stand)
                     {
                         elementName = "LegsA" + self.player.animationFrame.ToString();
-                        sLeaser.sprites[4].scaleX = (float)((self.player.flipDirection > 0) ? 1 : -1);
+                        sLeaser.sprites[4].scaleX = ((self.player.flipDirection > 0) ? 1 : -1);
                     }
                     else if (self.player.bodyMode == Player.BodyModeIndex.Crawl)
                     {
                         elementName = "LegsACrawling" + (self.player.animationFrame / 2).ToString();
-                        sLeaser.sprites[4].scaleX = (float)((self.player.flipDirection > 0) ? 1 : -1);
+                        sLeaser.sprites[4].scaleX = ((self.player.flipDirection > 0) ? 1 : -1);
                     }
                     else if (self.player.bodyMode == Player.BodyModeIndex.CorridorClimb)
                     {
@@ -567,7 +564,7 @@ namespace FrogCat
                             // The standing-on-pole animation has only frames 0 to 6, and higher
                             // frames fall back to 0.
                             elementName = "LegsAOnPole" + ((self.player.animationFrame < 7) ? self.player.animationFrame : 0).ToString();
-                            sLeaser.sprites[4].scaleX = (float)((self.player.flipDirection > 0) ? 1 : -1);
+                            sLeaser.sprites[4].scaleX = ((self.player.flipDirection > 0) ? 1 : -1);
                         }
                         else if (self.player.animation == Player.AnimationIndex.BeamTip)
                         {
@@ -576,7 +573,7 @@ namespace FrogCat
                         else if (self.player.animation == Player.AnimationIndex.ClimbOnBeam)
                         {
                             elementName = "LegsAVerticalPole";
-                            sLeaser.sprites[4].scaleX = (float)((self.player.flipDirection > 0) ? 1 : -1);
+                            sLeaser.sprites[4].scaleX = ((self.player.flipDirection > 0) ? 1 : -1);
                             sLeaser.sprites[4].y = Mathf.Clamp(sLeaser.sprites[4].y, vector2.y - 6f - camPos.y, vector2.y + 4f - camPos.y);
                             (sLeaser.sprites[7] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
                             (sLeaser.sprites[8] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
@@ -590,14 +587,14 @@ namespace FrogCat
                     else if (self.player.bodyMode == Player.BodyModeIndex.WallClimb)
                     {
                         elementName = "LegsAWall";
-                        sLeaser.sprites[4].scaleX = (float)((self.player.flipDirection > 0) ? 1 : -1);
+                        sLeaser.sprites[4].scaleX = ((self.player.flipDirection > 0) ? 1 : -1);
                     }
                     else if (self.player.bodyMode == Player.BodyModeIndex.Default)
                     {
                         if (self.player.animation == Player.AnimationIndex.LedgeGrab)
                         {
                             elementName = "LegsAWall";
-                            sLeaser.sprites[4].scaleX = (float)((self.player.flipDirection > 0) ? 1 : -1);
+                            sLeaser.sprites[4].scaleX = ((self.player.flipDirection > 0) ? 1 : -1);
                         }
                     }
                     else if (self.player.bodyMode == Player.BodyModeIndex.Swimming)
@@ -633,7 +630,7 @@ namespace FrogCat
                             }
                             // Arm spread scales with the cosine of the body angle, so it is widest
                             // when the body is upright and zero when it lies horizontal.
-                            num7 *= Mathf.Abs(Mathf.Cos(Custom.AimFromOneVectorToAnother(vector2, vector) / 360f * 3.1415927f * 2f));
+                            num7 *= Mathf.Abs(Mathf.Cos(Custom.AimFromOneVectorToAnother(vector2, vector) / 360f * Mathf.PI * 2f));
                             Vector2 a3 = vector + Custom.RotateAroundOrigo(new Vector2((-1f + 2f * j) * num7, -3.5f), Custom.AimFromOneVectorToAnother(vector2, vector));
                             (sLeaser.sprites[5 + j] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("PlayerArm" + Mathf.RoundToInt(Mathf.Clamp(Vector2.Distance(vector8, a3) / 2f, 0f, 12f)).ToString());
                             sLeaser.sprites[5 + j].rotation = Custom.AimFromOneVectorToAnother(vector8, a3) + 90f;
@@ -643,7 +640,7 @@ namespace FrogCat
                             }
                             else if (self.player.bodyMode == Player.BodyModeIndex.WallClimb)
                             {
-                                sLeaser.sprites[5 + j].scaleY = (float)((self.player.flipDirection == -1) ? -1 : 1);
+                                sLeaser.sprites[5 + j].scaleY = ((self.player.flipDirection == -1) ? -1 : 1);
                             }
                             else
                             {
@@ -683,10 +680,9 @@ namespace FrogCat
                     // does not start inside the segment.
                     vector = Vector2.Lerp(self.ropeSegments[0].lastPos, self.ropeSegments[0].pos, timeStacker);
                     vector += Custom.DirVec(Vector2.Lerp(self.ropeSegments[1].lastPos, self.ropeSegments[1].pos, timeStacker), vector) * 1f;
-                    float num9 = 0f;
                     for (int k = 1; k < self.ropeSegments.Length; k++)
                     {
-                        float num10 = (float)k / (float)(self.ropeSegments.Length - 1);
+                        float num10 = (float)k / (self.ropeSegments.Length - 1);
                         // The last two rope points are pinned to the face sprite position in world
                         // space. This keeps the root of the tongue attached to the mouth and away
                         // from the lagging rope physics.
@@ -702,16 +698,9 @@ namespace FrogCat
                         // Tongue half-width is 0.2 at the ends and bulges toward the middle. Up to
                         // 1.6 is added there, scaled toward the stretch factor, so a stretched
                         // tongue gets thinner in the middle.
-                        float num11 = 0.2f + 1.6f * Mathf.Lerp(1f, num8, Mathf.Pow(Mathf.Sin(num10 * 3.1415927f), 0.7f));
+                        float num11 = 0.2f + 1.6f * Mathf.Lerp(1f, num8, Mathf.Pow(Mathf.Sin(num10 * Mathf.PI), 0.7f));
                         Vector2 vector10 = vector - a4 * num11;
                         Vector2 vector11 = vector2 + a4 * num11;
-                        float num12 = Mathf.Sqrt(Mathf.Pow(vector10.x - vector11.x, 2f) + Mathf.Pow(vector10.y - vector11.y, 2f));
-                        // A NaN segment length is left out of the running total when the two edges
-                        // are at the same point.
-                        if (!float.IsNaN(num12))
-                        {
-                            num9 += num12;
-                        }
                         (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4, vector10 - camPos);
                         (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4 + 1, vector + a4 * num11 - camPos);
                         (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4 + 2, vector2 - a4 * num11 - camPos);
@@ -855,8 +844,7 @@ namespace FrogCat
                         Vector3 vector = Vector3.one;
                         if (self.useJollyColor)
                         {
-                            Color color = PlayerGraphics.JollyColor(self.player.playerState.playerNumber, 2);
-                            vector = Custom.RGB2HSL(color);
+                            vector = Custom.RGB2HSL(PlayerGraphics.JollyColor(self.player.playerState.playerNumber, 2));
                         }
                         else
                         {
@@ -892,7 +880,7 @@ namespace FrogCat
                     {
                         // Follows a sine wave along the vertices, 0 at both ends and 1 in the
                         // middle, so the tongue is brightest and most strongly hued in the centre.
-                        float value = Mathf.Clamp(Mathf.Sin((float)i / ((float)(sLeaser.sprites[12] as TriangleMesh).verticeColors.Length - 1) * 3.1415927f), 0f, 1f);
+                        float value = Mathf.Clamp(Mathf.Sin((float)i / ((sLeaser.sprites[12] as TriangleMesh).verticeColors.Length - 1) * Mathf.PI), 0f, 1f);
                         (sLeaser.sprites[12] as TriangleMesh).verticeColors[i] = Color.Lerp(palette.fogColor, Custom.HSL2RGB(Mathf.Lerp(num, num2, value), num3, Mathf.Lerp(num4, num5, Mathf.Pow(value, 0.15f))), 0.7f);
                     }
                 }
@@ -903,7 +891,6 @@ namespace FrogCat
             {
                 if (self.player.SlugCatClass == frogcat)
                 {
-                    Vector2 vector = self.pos;
                     self.lastPos = self.pos;
                     self.pos += self.vel;
                     if (self.mode == Player.Tongue.Mode.AttachedToTerrain && self.player.room != null)
@@ -975,7 +962,7 @@ namespace FrogCat
                             {
                                 // Gravity grows as elasticity falls below 0.8. At 0.8 or above
                                 // there is no gravity.
-                                self.vel.y = self.vel.y - 0.9f * Mathf.InverseLerp(0.8f, 0f, self.elastic);
+                                self.vel.y -= 0.9f * Mathf.InverseLerp(0.8f, 0f, self.elastic);
                                 if (self.returning)
                                 {
                                     // Adds a tiny random offset so the ray trace below never gets
@@ -1020,8 +1007,7 @@ namespace FrogCat
                         if (!Custom.DistLess(self.baseChunk.pos, self.pos, 60f) && !self.returning)
                         {
                             var stickyIgnoreObjects = new List<PhysicalObject>();
-                            List<List<PhysicalObject>> _physicalObjects = self.player.room.physicalObjects;
-                            foreach (List<PhysicalObject> physicalObjects in _physicalObjects)
+                            foreach (List<PhysicalObject> physicalObjects in self.player.room.physicalObjects)
                             {
                                 foreach (PhysicalObject physicalObject in physicalObjects)
                                 {
@@ -1083,7 +1069,7 @@ namespace FrogCat
                         }
                         else
                         {
-                            self.vel.y = self.vel.y - 0.9f * Mathf.InverseLerp(0.8f, 0f, self.elastic);
+                            self.vel.y -= 0.9f * Mathf.InverseLerp(0.8f, 0f, self.elastic);
                             if (self.returning)
                             {
                                 self.pos += Custom.RNV() / 1000f;
@@ -1216,7 +1202,7 @@ namespace FrogCat
                     float num4 = Mathf.Lerp(0.85f, 0.25f, self.elastic);
                     // Force is applied only when the rope is longer than the requested length
                     // allows. A slack rope pulls on nothing.
-                    if ((float)totalLength > num3)
+                    if (totalLength > num3)
                     {
                         self.baseChunk.vel += a * (totalLength - num3) * num4 * num;
                         self.baseChunk.pos += a * (totalLength - num3) * num4 * num * Mathf.Lerp(1f, 0.5f, self.elastic);
@@ -1325,7 +1311,7 @@ namespace FrogCat
                 {
                     // Halves the rain cycle only in multi-room story saves of this character. For
                     // example, 12000 becomes 6000.
-                    result = (int)((float)result * 0.5f);
+                    result = (int)(result * 0.5f);
                 }
                 return result;
             };

@@ -57,6 +57,7 @@ namespace UnityEngine
         public static float Max(float a, float b) => a > b ? a : b;
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public const float PI = (float)System.Math.PI;
         public const float Deg2Rad = (float)(System.Math.PI / 180.0);
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);

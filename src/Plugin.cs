@@ -232,15 +232,15 @@ namespace FrogCat
                 {
                     // The default aim is forward and upward. For example, with flipDirection 1 the
                     // vector (1, 0.7) normalizes to about (0.82, 0.57).
-                    Vector2 normalized = new Vector2(self.flipDirection, 0.7f).normalized;
+                    Vector2 direction = new Vector2(self.flipDirection, 0.7f).normalized;
                     if (self.input[0].y > 0)
                     {
-                        normalized = new Vector2(0f, 1f);
+                        direction = new Vector2(0f, 1f);
                     }
                     // Adds 20% of the body's movement direction so the shot leans the way the
                     // player is already moving.
-                    normalized = (normalized + self.mainBodyChunk.vel.normalized * 0.2f).normalized;
-                    self.tongue.Shoot(normalized);
+                    direction = (direction + self.mainBodyChunk.vel.normalized * 0.2f).normalized;
+                    self.tongue.Shoot(direction);
                 }
                 orig(self);
             };
@@ -294,7 +294,7 @@ namespace FrogCat
                     sLeaser.sprites[1] = new FSprite("HipsA", true);
                     // The tail mesh has 15 vertices in strips of 4 per tail segment, ending in a
                     // single tip vertex. DrawSprites moves vertices 0 to 14 to match.
-                    TriangleMesh.Triangle[] array = new TriangleMesh.Triangle[]
+                    TriangleMesh.Triangle[] tailTriangles = new TriangleMesh.Triangle[]
                     {
                         new TriangleMesh.Triangle(0, 1, 2),
                         new TriangleMesh.Triangle(1, 2, 3),
@@ -310,7 +310,7 @@ namespace FrogCat
                         new TriangleMesh.Triangle(10, 11, 12),
                         new TriangleMesh.Triangle(11, 12, 13)
                     };
-                    sLeaser.sprites[2] = new TriangleMesh("Futile_White", array, false, false);
+                    sLeaser.sprites[2] = new TriangleMesh("Futile_White", tailTriangles, false, false);
                     sLeaser.sprites[3] = new FSprite("HeadA0", true);
                     sLeaser.sprites[4] = new FSprite("LegsA0", true);
                     sLeaser.sprites[4].anchorY = 0.25f;
@@ -766,31 +766,31 @@ namespace FrogCat
                 {
                     self.lastStretch = self.stretch;
                     self.stretch = self.RopeStretchFac;
-                    List<Vector2> list = new List<Vector2>();
+                    List<Vector2> points = new List<Vector2>();
                     // Rope positions are added from last to index 1, and the body is added last.
                     // The list therefore runs from the tongue tip to the body.
                     for (int i = self.player.tongue.rope.TotalPositions - 1; i > 0; i--)
                     {
-                        list.Add(self.player.tongue.rope.GetPosition(i));
+                        points.Add(self.player.tongue.rope.GetPosition(i));
                     }
-                    list.Add(self.player.mainBodyChunk.pos);
-                    float num = 0f;
+                    points.Add(self.player.mainBodyChunk.pos);
+                    float totalLength = 0f;
                     // Total path length, used to turn each point into a fraction from 0 to 1 along
                     // the rope.
-                    for (int j = 1; j < list.Count; j++)
+                    for (int j = 1; j < points.Count; j++)
                     {
-                        num += Vector2.Distance(list[j - 1], list[j]);
+                        totalLength += Vector2.Distance(points[j - 1], points[j]);
                     }
-                    float num2 = 0f;
-                    for (int k = 0; k < list.Count; k++)
+                    float lengthSoFar = 0f;
+                    for (int k = 0; k < points.Count; k++)
                     {
                         if (k > 0)
                         {
-                            num2 += Vector2.Distance(list[k - 1], list[k]);
+                            lengthSoFar += Vector2.Distance(points[k - 1], points[k]);
                         }
-                        // When all points coincide, num is 0 and the fraction is 0/0, which gives
+                        // When all points coincide, totalLength is 0 and the fraction is 0/0, which gives
                         // NaN.
-                        self.AlignRope(num2 / num, list[k]);
+                        self.AlignRope(lengthSoFar / totalLength, points[k]);
                     }
                     for (int l = 0; l < self.ropeSegments.Length; l++)
                     {
@@ -834,46 +834,46 @@ namespace FrogCat
                 orig(self, sLeaser, rCam, palette);
                 if (!rCam.room.game.DEBUGMODE && self.player.SlugCatClass == frogcat)
                 {
-                    float num = 0.95f;
-                    float num2 = 1f;
-                    float num3 = 1f;
-                    float num4 = 0.75f;
-                    float num5 = 0.9f;
+                    float hueLow = 0.95f;
+                    float hueHigh = 1f;
+                    float saturation = 1f;
+                    float lightnessLow = 0.75f;
+                    float lightnessHigh = 0.9f;
                     if (PlayerGraphics.CustomColorsEnabled() || self.useJollyColor)
                     {
-                        Vector3 vector = Vector3.one;
+                        Vector3 hsl = Vector3.one;
                         if (self.useJollyColor)
                         {
-                            vector = Custom.RGB2HSL(PlayerGraphics.JollyColor(self.player.playerState.playerNumber, 2));
+                            hsl = Custom.RGB2HSL(PlayerGraphics.JollyColor(self.player.playerState.playerNumber, 2));
                         }
                         else
                         {
-                            vector = Custom.RGB2HSL(PlayerGraphics.CustomColorSafety(2));
+                            hsl = Custom.RGB2HSL(PlayerGraphics.CustomColorSafety(2));
                         }
                         // The hue range always spans 0.05. Above 0.95 it extends downward, so the
                         // top end stays at or below the input hue and never above 1.
-                        if (vector.x > 0.95)
+                        if (hsl.x > 0.95)
                         {
-                            num2 = vector.x;
-                            num = vector.x - 0.05f;
+                            hueHigh = hsl.x;
+                            hueLow = hsl.x - 0.05f;
                         }
                         else
                         {
-                            num = vector.x;
-                            num2 = vector.x + 0.05f;
+                            hueLow = hsl.x;
+                            hueHigh = hsl.x + 0.05f;
                         }
-                        num3 = vector.y;
+                        saturation = hsl.y;
                         // The lightness range always spans 0.15. Above 0.85 it extends downward so
                         // the top end does not exceed the input lightness.
-                        if (vector.z > 0.85)
+                        if (hsl.z > 0.85)
                         {
-                            num5 = vector.z;
-                            num4 = vector.z - 0.15f;
+                            lightnessHigh = hsl.z;
+                            lightnessLow = hsl.z - 0.15f;
                         }
                         else
                         {
-                            num4 = vector.z;
-                            num5 = vector.z + 0.15f;
+                            lightnessLow = hsl.z;
+                            lightnessHigh = hsl.z + 0.15f;
                         }
                     }
                     for (int i = 0; i < (sLeaser.sprites[12] as TriangleMesh).verticeColors.Length; i++)
@@ -881,7 +881,7 @@ namespace FrogCat
                         // Follows a sine wave along the vertices, 0 at both ends and 1 in the
                         // middle, so the tongue is brightest and most strongly hued in the centre.
                         float value = Mathf.Clamp(Mathf.Sin((float)i / ((sLeaser.sprites[12] as TriangleMesh).verticeColors.Length - 1) * Mathf.PI), 0f, 1f);
-                        (sLeaser.sprites[12] as TriangleMesh).verticeColors[i] = Color.Lerp(palette.fogColor, Custom.HSL2RGB(Mathf.Lerp(num, num2, value), num3, Mathf.Lerp(num4, num5, Mathf.Pow(value, 0.15f))), 0.7f);
+                        (sLeaser.sprites[12] as TriangleMesh).verticeColors[i] = Color.Lerp(palette.fogColor, Custom.HSL2RGB(Mathf.Lerp(hueLow, hueHigh, value), saturation, Mathf.Lerp(lightnessLow, lightnessHigh, Mathf.Pow(value, 0.15f))), 0.7f);
                     }
                 }
             };
@@ -1178,44 +1178,44 @@ namespace FrogCat
             {
                 if (self.player.SlugCatClass == frogcat)
                 {
-                    float num = 0f;
+                    float bodyShare = 0f;
                     if (self.mode == Player.Tongue.Mode.AttachedToTerrain)
                     {
-                        num = 1f;
+                        bodyShare = 1f;
                     }
                     else if (self.mode == Player.Tongue.Mode.AttachedToObject)
                     {
                         // In this branch attachedChunk is assumed non-null. A null here would
                         // throw.
-                        num = self.attachedChunk.mass / (self.attachedChunk.mass + self.baseChunk.mass);
+                        bodyShare = self.attachedChunk.mass / (self.attachedChunk.mass + self.baseChunk.mass);
                     }
-                    Vector2 a = Custom.DirVec(self.baseChunk.pos, self.rope.AConnect);
+                    Vector2 pullDirection = Custom.DirVec(self.baseChunk.pos, self.rope.AConnect);
                     float totalLength = self.rope.totalLength;
-                    float num2 = 0.7f;
+                    float slack = 0.7f;
                     if (self.player.tongue.Attached)
                     {
                         // Slack varies with the player's position on the rope. It is 0.7 at the
                         // ends and rises to 1.1 near the middle.
-                        num2 = Custom.LerpMap(Mathf.Abs(0.5f - self.onRopePos), 0.5f, 0.4f, 1.1f, 0.7f);
+                        slack = Custom.LerpMap(Mathf.Abs(0.5f - self.onRopePos), 0.5f, 0.4f, 1.1f, 0.7f);
                     }
-                    float num3 = self.RequestRope() * Mathf.Lerp(num2, 1f, self.elastic);
-                    float num4 = Mathf.Lerp(0.85f, 0.25f, self.elastic);
+                    float allowedLength = self.RequestRope() * Mathf.Lerp(slack, 1f, self.elastic);
+                    float stiffness = Mathf.Lerp(0.85f, 0.25f, self.elastic);
                     // Force is applied only when the rope is longer than the requested length
                     // allows. A slack rope pulls on nothing.
-                    if (totalLength > num3)
+                    if (totalLength > allowedLength)
                     {
-                        self.baseChunk.vel += a * (totalLength - num3) * num4 * num;
-                        self.baseChunk.pos += a * (totalLength - num3) * num4 * num * Mathf.Lerp(1f, 0.5f, self.elastic);
-                        a = Custom.DirVec(self.pos, self.rope.BConnect);
+                        self.baseChunk.vel += pullDirection * (totalLength - allowedLength) * stiffness * bodyShare;
+                        self.baseChunk.pos += pullDirection * (totalLength - allowedLength) * stiffness * bodyShare * Mathf.Lerp(1f, 0.5f, self.elastic);
+                        pullDirection = Custom.DirVec(self.pos, self.rope.BConnect);
                         if (self.Free || self.mode == ShootingOutFrog)
                         {
-                            self.vel += a * (totalLength - num3) * num4 * (1f - num);
-                            self.pos += a * (totalLength - num3) * num4 * (1f - num) * Mathf.Lerp(1f, 0.5f, self.elastic);
+                            self.vel += pullDirection * (totalLength - allowedLength) * stiffness * (1f - bodyShare);
+                            self.pos += pullDirection * (totalLength - allowedLength) * stiffness * (1f - bodyShare) * Mathf.Lerp(1f, 0.5f, self.elastic);
                         }
                         else if (self.mode == Player.Tongue.Mode.AttachedToObject)
                         {
-                            self.attachedChunk.vel += a * (totalLength - num3) * num4 * (1f - num);
-                            self.attachedChunk.pos += a * (totalLength - num3) * num4 * (1f - num) * Mathf.Lerp(1f, 0.5f, self.elastic);
+                            self.attachedChunk.vel += pullDirection * (totalLength - allowedLength) * stiffness * (1f - bodyShare);
+                            self.attachedChunk.pos += pullDirection * (totalLength - allowedLength) * stiffness * (1f - bodyShare) * Mathf.Lerp(1f, 0.5f, self.elastic);
                         }
                     }
                 }
@@ -1225,7 +1225,7 @@ namespace FrogCat
                 }
             };
 
-            On.Player.GrabUpdate += new On.Player.hook_GrabUpdate(ReplicateGrabUpdateMod);
+            On.Player.GrabUpdate += ReplicateGrabUpdateMod;
             
             //custom colour
             On.PlayerGraphics.DefaultSlugcatColor += delegate (On.PlayerGraphics.orig_DefaultSlugcatColor orig, SlugcatStats.Name i)
@@ -1254,11 +1254,11 @@ namespace FrogCat
             
             On.SlugcatStats.getSlugcatTimelineOrder += delegate (On.SlugcatStats.orig_getSlugcatTimelineOrder orig)
             {
-                List<SlugcatStats.Name> list = new List<SlugcatStats.Name>(orig());
+                List<SlugcatStats.Name> timeline = new List<SlugcatStats.Name>(orig());
                 // Places the character right before Rivulet in the timeline. If Rivulet is
                 // missing, IndexOf returns -1 and Insert throws.
-                list.Insert(list.IndexOf(MoreSlugcatsEnums.SlugcatStatsName.Rivulet), frogcat);
-                return list.ToArray();
+                timeline.Insert(timeline.IndexOf(MoreSlugcatsEnums.SlugcatStatsName.Rivulet), frogcat);
+                return timeline.ToArray();
             };
             On.SlugcatStats.getSlugcatName += delegate (On.SlugcatStats.orig_getSlugcatName orig, SlugcatStats.Name i)
             {
@@ -1347,10 +1347,10 @@ namespace FrogCat
         {
             // Both the candidate and the free hand are read before orig runs, because orig may
             // pick something up. The check afterward needs the state from before the grab.
-            PhysicalObject physicalObject = self.PickupCandidate(0f);
-            int num = self.FreeHand();
+            PhysicalObject candidate = self.PickupCandidate(0f);
+            int freeHandBefore = self.FreeHand();
             orig(self, eu);
-            if ((physicalObject == null || (self.FreeHand() == -1 && num == -1)) && self.SlugCatClass == frogcat && self.input[0].pckp && !self.input[1].pckp && self.switchHandsProcess == 0 && self.input[0].y >= 0 && self.tongue.mode == Player.Tongue.Mode.Retracted)
+            if ((candidate == null || (self.FreeHand() == -1 && freeHandBefore == -1)) && self.SlugCatClass == frogcat && self.input[0].pckp && !self.input[1].pckp && self.switchHandsProcess == 0 && self.input[0].y >= 0 && self.tongue.mode == Player.Tongue.Mode.Retracted)
             {
                 this.grabInsect(self);
                 // Clears the queued pickup so the same press does not also grab something on the

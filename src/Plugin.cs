@@ -937,25 +937,25 @@ namespace FrogCat
                     else if (self.mode == Player.Tongue.Mode.ShootingOut)
                     {
                         self.requestedRopeLength = Mathf.Max(0f, self.requestedRopeLength - 4f);
-                        bool flag = false;
+                        bool hitCreature = false;
                         // Creatures are hit-tested only within 60 units of the body. Beyond that,
                         // only terrain can catch the tongue.
                         if (Custom.DistLess(self.baseChunk.pos, self.pos, 60f))
                         {
-                            Vector2 vector2 = self.pos + self.vel;
-                            SharedPhysics.CollisionResult collisionResult = SharedPhysics.TraceProjectileAgainstBodyChunks(null, self.player.room, self.pos, ref vector2, 1f, 1, self.baseChunk.owner, false);
+                            Vector2 nextPos = self.pos + self.vel;
+                            SharedPhysics.CollisionResult collisionResult = SharedPhysics.TraceProjectileAgainstBodyChunks(null, self.player.room, self.pos, ref nextPos, 1f, 1, self.baseChunk.owner, false);
                             if (collisionResult.chunk != null)
                             {
                                 self.AttachToChunk(collisionResult.chunk);
-                                flag = true;
+                                hitCreature = true;
                             }
                         }
-                        if (!flag)
+                        if (!hitCreature)
                         {
-                            IntVector2? intVector = SharedPhysics.RayTraceTilesForTerrainReturnFirstSolid(self.player.room, self.lastPos, self.pos);
-                            if (intVector != null)
+                            IntVector2? solidTile = SharedPhysics.RayTraceTilesForTerrainReturnFirstSolid(self.player.room, self.lastPos, self.pos);
+                            if (solidTile != null)
                             {
-                                FloatRect floatRect = Custom.RectCollision(self.pos, self.lastPos, self.player.room.TileRect(intVector.Value).Grow(1f));
+                                FloatRect floatRect = Custom.RectCollision(self.pos, self.lastPos, self.player.room.TileRect(solidTile.Value).Grow(1f));
                                 self.AttachToTerrain(new Vector2(floatRect.left, floatRect.bottom));
                             }
                             else
@@ -968,19 +968,19 @@ namespace FrogCat
                                     // Adds a tiny random offset so the ray trace below never gets
                                     // a zero-length segment.
                                     self.pos += Custom.RNV() / 1000f;
-                                    List<IntVector2> list = SharedPhysics.RayTracedTilesArray(self.lastPos, self.pos);
-                                    for (int j = 0; j < list.Count; j++)
+                                    List<IntVector2> tiles = SharedPhysics.RayTracedTilesArray(self.lastPos, self.pos);
+                                    for (int j = 0; j < tiles.Count; j++)
                                     {
-                                        if (self.player.room.GetTile(list[j]).horizontalBeam)
+                                        if (self.player.room.GetTile(tiles[j]).horizontalBeam)
                                         {
                                             // Horizontal beams catch the returning tongue within
                                             // 10 units of the tile centre.
-                                            self.AttachToTerrain(new Vector2(Mathf.Clamp(Custom.HorizontalCrossPoint(self.lastPos, self.pos, self.player.room.MiddleOfTile(list[j]).y).x, self.player.room.MiddleOfTile(list[j]).x - 10f, self.player.room.MiddleOfTile(list[j]).x + 10f), self.player.room.MiddleOfTile(list[j]).y));
+                                            self.AttachToTerrain(new Vector2(Mathf.Clamp(Custom.HorizontalCrossPoint(self.lastPos, self.pos, self.player.room.MiddleOfTile(tiles[j]).y).x, self.player.room.MiddleOfTile(tiles[j]).x - 10f, self.player.room.MiddleOfTile(tiles[j]).x + 10f), self.player.room.MiddleOfTile(tiles[j]).y));
                                             break;
                                         }
-                                        if (self.player.room.GetTile(list[j]).verticalBeam)
+                                        if (self.player.room.GetTile(tiles[j]).verticalBeam)
                                         {
-                                            self.AttachToTerrain(new Vector2(self.player.room.MiddleOfTile(list[j]).x, Mathf.Clamp(Custom.VerticalCrossPoint(self.lastPos, self.pos, self.player.room.MiddleOfTile(list[j]).x).y, self.player.room.MiddleOfTile(list[j]).y - 10f, self.player.room.MiddleOfTile(list[j]).y + 10f)));
+                                            self.AttachToTerrain(new Vector2(self.player.room.MiddleOfTile(tiles[j]).x, Mathf.Clamp(Custom.VerticalCrossPoint(self.lastPos, self.pos, self.player.room.MiddleOfTile(tiles[j]).x).y, self.player.room.MiddleOfTile(tiles[j]).y - 10f, self.player.room.MiddleOfTile(tiles[j]).y + 10f)));
                                             break;
                                         }
                                     }
@@ -1054,8 +1054,8 @@ namespace FrogCat
                         }
                         // Hitting terrain without prey cancels the shot. With prey, the tongue
                         // simply turns back.
-                        IntVector2? intVector3 = SharedPhysics.RayTraceTilesForTerrainReturnFirstSolid(self.player.room, self.lastPos, self.pos);
-                        if (intVector3 != null)
+                        IntVector2? solidTile = SharedPhysics.RayTraceTilesForTerrainReturnFirstSolid(self.player.room, self.lastPos, self.pos);
+                        if (solidTile != null)
                         {
                             if (self.attachedChunk == null)
                             {

@@ -351,100 +351,100 @@ namespace FrogCat
                 if (!rCam.room.game.DEBUGMODE && self.player.SlugCatClass == frogcat)
                 {
                     // Breathing phase, mapped from a sine wave into the range 0 to 1.
-                    var num = 0.5f + 0.5f * Mathf.Sin(Mathf.Lerp(self.lastBreath, self.breath, timeStacker) * Mathf.PI * 2f);
+                    var breath = 0.5f + 0.5f * Mathf.Sin(Mathf.Lerp(self.lastBreath, self.breath, timeStacker) * Mathf.PI * 2f);
                     // Re-applies the palette while malnourishment fades or hypothermia is present,
                     // so the colours move with those values instead of staying as set at load.
                     if ((self.malnourished > 0f && !self.player.Malnourished) || ((self.owner as Player).abstractCreature.Hypothermia > 0f))
                     {
                         self.ApplyPalette(sLeaser, rCam, rCam.currentPalette);
                     }
-                    Vector2 vector = Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker);
-                    Vector2 vector2 = Vector2.Lerp(self.drawPositions[1, 1], self.drawPositions[1, 0], timeStacker);
-                    Vector2 vector3 = Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker);
+                    Vector2 bodyPos = Vector2.Lerp(self.drawPositions[0, 1], self.drawPositions[0, 0], timeStacker);
+                    Vector2 hipsPos = Vector2.Lerp(self.drawPositions[1, 1], self.drawPositions[1, 0], timeStacker);
+                    Vector2 headPos = Vector2.Lerp(self.head.lastPos, self.head.pos, timeStacker);
                     if (self.player.aerobicLevel > 0.5f)
                     {
                         // Above an aerobic level of 0.5, breathing pushes the body and pulls the
                         // head in opposite directions along the body axis.
-                        vector += Custom.DirVec(vector2, vector) * Mathf.Lerp(-1f, 1f, num) * Mathf.InverseLerp(0.5f, 1f, self.player.aerobicLevel) * 0.5f;
-                        vector3 -= Custom.DirVec(vector2, vector) * Mathf.Lerp(-1f, 1f, num) * Mathf.Pow(Mathf.InverseLerp(0.5f, 1f, self.player.aerobicLevel), 1.5f) * 0.75f;
+                        bodyPos += Custom.DirVec(hipsPos, bodyPos) * Mathf.Lerp(-1f, 1f, breath) * Mathf.InverseLerp(0.5f, 1f, self.player.aerobicLevel) * 0.5f;
+                        headPos -= Custom.DirVec(hipsPos, bodyPos) * Mathf.Lerp(-1f, 1f, breath) * Mathf.Pow(Mathf.InverseLerp(0.5f, 1f, self.player.aerobicLevel), 1.5f) * 0.75f;
                     }
                     // Goes from 0 when the body is near horizontal to 1 when it is near vertical,
                     // so the breathing bob shrinks as the body becomes upright.
-                    float x = Mathf.InverseLerp(0.3f, 0.5f, Mathf.Abs(Custom.DirVec(vector2, vector).y));
-                    sLeaser.sprites[0].x = vector.x - camPos.x;
-                    sLeaser.sprites[0].y = vector.y - camPos.y - self.player.sleepCurlUp * 4f + Mathf.Lerp(0.5f, 1f, self.player.aerobicLevel) * num * (1f - x);
-                    sLeaser.sprites[0].rotation = Custom.AimFromOneVectorToAnother(vector2, vector);
-                    sLeaser.sprites[0].scaleX = 1f + Mathf.Lerp(Mathf.Lerp(Mathf.Lerp(-0.05f, -0.15f, self.malnourished), 0.05f, num) * x, 0.15f, self.player.sleepCurlUp);
+                    float upright = Mathf.InverseLerp(0.3f, 0.5f, Mathf.Abs(Custom.DirVec(hipsPos, bodyPos).y));
+                    sLeaser.sprites[0].x = bodyPos.x - camPos.x;
+                    sLeaser.sprites[0].y = bodyPos.y - camPos.y - self.player.sleepCurlUp * 4f + Mathf.Lerp(0.5f, 1f, self.player.aerobicLevel) * breath * (1f - upright);
+                    sLeaser.sprites[0].rotation = Custom.AimFromOneVectorToAnother(hipsPos, bodyPos);
+                    sLeaser.sprites[0].scaleX = 1f + Mathf.Lerp(Mathf.Lerp(Mathf.Lerp(-0.05f, -0.15f, self.malnourished), 0.05f, breath) * upright, 0.15f, self.player.sleepCurlUp);
                     // The hips sit one third of the way from the lower chunk toward the upper one.
-                    sLeaser.sprites[1].x = (vector2.x * 2f + vector.x) / 3f - camPos.x;
-                    sLeaser.sprites[1].y = (vector2.y * 2f + vector.y) / 3f - camPos.y - self.player.sleepCurlUp * 3f;
-                    sLeaser.sprites[1].rotation = Custom.AimFromOneVectorToAnother(vector, Vector2.Lerp(self.tail[0].lastPos, self.tail[0].pos, timeStacker));
+                    sLeaser.sprites[1].x = (hipsPos.x * 2f + bodyPos.x) / 3f - camPos.x;
+                    sLeaser.sprites[1].y = (hipsPos.y * 2f + bodyPos.y) / 3f - camPos.y - self.player.sleepCurlUp * 3f;
+                    sLeaser.sprites[1].rotation = Custom.AimFromOneVectorToAnother(bodyPos, Vector2.Lerp(self.tail[0].lastPos, self.tail[0].pos, timeStacker));
                     sLeaser.sprites[1].scaleY = 1f + self.player.sleepCurlUp * 0.2f;
-                    sLeaser.sprites[1].scaleX = 1f + self.player.sleepCurlUp * 0.2f + 0.05f * num - 0.05f * self.malnourished;
-                    Vector2 vector4 = (vector2 * 3f + vector) / 4f;
-                    float num2 = 1f - 0.2f * self.malnourished;
-                    float num3 = 6f;
+                    sLeaser.sprites[1].scaleX = 1f + self.player.sleepCurlUp * 0.2f + 0.05f * breath - 0.05f * self.malnourished;
+                    Vector2 tailStart = (hipsPos * 3f + bodyPos) / 4f;
+                    float tailThickness = 1f - 0.2f * self.malnourished;
+                    float tailWidth = 6f;
                     // Each pass moves the 4 vertices of one tail segment. The tail's start point
-                    // and width are carried forward from the previous segment through vector4 and
-                    // num3.
+                    // and width are carried forward from the previous segment through tailStart
+                    // and tailWidth.
                     for (int i = 0; i < 4; i++)
                     {
-                        Vector2 vector5 = Vector2.Lerp(self.tail[i].lastPos, self.tail[i].pos, timeStacker);
-                        Vector2 normalized = (vector5 - vector4).normalized;
-                        Vector2 a = Custom.PerpendicularVector(normalized);
-                        float d = Vector2.Distance(vector5, vector4) / 5f;
+                        Vector2 tailPos = Vector2.Lerp(self.tail[i].lastPos, self.tail[i].pos, timeStacker);
+                        Vector2 tailDirection = (tailPos - tailStart).normalized;
+                        Vector2 tailPerpendicular = Custom.PerpendicularVector(tailDirection);
+                        float overlap = Vector2.Distance(tailPos, tailStart) / 5f;
                         if (i == 0)
                         {
                             // The first segment has no overlap offset, so the tail joins the hips
                             // without a gap.
-                            d = 0f;
+                            overlap = 0f;
                         }
-                        (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4, vector4 - a * num3 * num2 + normalized * d - camPos);
-                        (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 1, vector4 + a * num3 * num2 + normalized * d - camPos);
+                        (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4, tailStart - tailPerpendicular * tailWidth * tailThickness + tailDirection * overlap - camPos);
+                        (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 1, tailStart + tailPerpendicular * tailWidth * tailThickness + tailDirection * overlap - camPos);
                         // The last segment writes only its tip vertex, index 14, which matches the
                         // single-vertex triangle at the end of the mesh.
                         if (i < 3)
                         {
-                            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 2, vector5 - a * self.tail[i].StretchedRad * num2 - normalized * d - camPos);
-                            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 3, vector5 + a * self.tail[i].StretchedRad * num2 - normalized * d - camPos);
+                            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 2, tailPos - tailPerpendicular * self.tail[i].StretchedRad * tailThickness - tailDirection * overlap - camPos);
+                            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 3, tailPos + tailPerpendicular * self.tail[i].StretchedRad * tailThickness - tailDirection * overlap - camPos);
                         }
                         else
                         {
-                            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 2, vector5 - camPos);
+                            (sLeaser.sprites[2] as TriangleMesh).MoveVertice(i * 4 + 2, tailPos - camPos);
                         }
                         // The next segment starts at this segment's width, which keeps the tail
                         // continuous.
-                        num3 = self.tail[i].StretchedRad;
-                        vector4 = vector5;
+                        tailWidth = self.tail[i].StretchedRad;
+                        tailStart = tailPos;
                     }
                     
-                    float num4 = Custom.AimFromOneVectorToAnother(Vector2.Lerp(vector2, vector, 0.5f), vector3);
+                    float headRotation = Custom.AimFromOneVectorToAnother(Vector2.Lerp(hipsPos, bodyPos, 0.5f), headPos);
                     // Maps the head angle onto the head sprite frames. For example, an angle of 90
                     // degrees gives round(90 / 360 * 34), which is about 9.
-                    int num5 = Mathf.RoundToInt(Mathf.Abs(num4 / 360f * 34f));
+                    int headFrame = Mathf.RoundToInt(Mathf.Abs(headRotation / 360f * 34f));
                     if (self.player.sleepCurlUp > 0f)
                     {
-                        num5 = 7;
+                        headFrame = 7;
                         // The 7 is at once blended toward 4 as the character curls up to sleep,
                         // and the result is clamped to the frame range 0 to 8.
-                        num5 = Custom.IntClamp((int)Mathf.Lerp(num5, 4f, self.player.sleepCurlUp), 0, 8);
+                        headFrame = Custom.IntClamp((int)Mathf.Lerp(headFrame, 4f, self.player.sleepCurlUp), 0, 8);
                     }
-                    Vector2 vector6 = Vector2.Lerp(self.lastLookDir, self.lookDirection, timeStacker) * 3f * (1f - self.player.sleepCurlUp);
+                    Vector2 lookOffset = Vector2.Lerp(self.lastLookDir, self.lookDirection, timeStacker) * 3f * (1f - self.player.sleepCurlUp);
                     if (self.player.sleepCurlUp > 0f)
                     {
-                        sLeaser.sprites[9].scaleX = Mathf.Sign(vector.x - vector2.x);
-                        (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + Custom.IntClamp((int)Mathf.Lerp(num5, 1f, self.player.sleepCurlUp), 0, 8).ToString());
-                        sLeaser.sprites[9].rotation = num4 * (1f - self.player.sleepCurlUp);
-                        num4 = Mathf.Lerp(num4, 45f * Mathf.Sign(vector.x - vector2.x), self.player.sleepCurlUp);
-                        vector3.y += 1f * self.player.sleepCurlUp;
-                        vector3.x += Mathf.Sign(vector.x - vector2.x) * 2f * self.player.sleepCurlUp;
-                        vector6.y -= 2f * self.player.sleepCurlUp;
-                        vector6.x -= 4f * Mathf.Sign(vector.x - vector2.x) * self.player.sleepCurlUp;
+                        sLeaser.sprites[9].scaleX = Mathf.Sign(bodyPos.x - hipsPos.x);
+                        (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + Custom.IntClamp((int)Mathf.Lerp(headFrame, 1f, self.player.sleepCurlUp), 0, 8).ToString());
+                        sLeaser.sprites[9].rotation = headRotation * (1f - self.player.sleepCurlUp);
+                        headRotation = Mathf.Lerp(headRotation, 45f * Mathf.Sign(bodyPos.x - hipsPos.x), self.player.sleepCurlUp);
+                        headPos.y += 1f * self.player.sleepCurlUp;
+                        headPos.x += Mathf.Sign(bodyPos.x - hipsPos.x) * 2f * self.player.sleepCurlUp;
+                        lookOffset.y -= 2f * self.player.sleepCurlUp;
+                        lookOffset.x -= 4f * Mathf.Sign(bodyPos.x - hipsPos.x) * self.player.sleepCurlUp;
                     }
                     else if (self.owner.room != null && self.owner.EffectiveRoomGravity == 0f)
                     {
-                        num5 = 0;
-                        sLeaser.sprites[9].rotation = num4;
+                        headFrame = 0;
+                        sLeaser.sprites[9].rotation = headRotation;
                         if (self.player.Consious)
                         {
                             (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + "0");
@@ -460,44 +460,44 @@ namespace FrogCat
                         {
                             if (self.player.bodyMode == Player.BodyModeIndex.Crawl)
                             {
-                                num5 = 7;
-                                sLeaser.sprites[9].scaleX = Mathf.Sign(vector.x - vector2.x);
+                                headFrame = 7;
+                                sLeaser.sprites[9].scaleX = Mathf.Sign(bodyPos.x - hipsPos.x);
                             }
                             else
                             {
-                                num5 = 6;
-                                sLeaser.sprites[9].scaleX = ((num4 < 0f) ? -1f : 1f);
+                                headFrame = 6;
+                                sLeaser.sprites[9].scaleX = ((headRotation < 0f) ? -1f : 1f);
                             }
-                            vector6.x = 0f;
+                            lookOffset.x = 0f;
                             sLeaser.sprites[9].y += 1f;
                             (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + "4");
                         }
                         else
                         {
-                            Vector2 a2 = vector3 - vector2;
+                            Vector2 headDirection = headPos - hipsPos;
                             // Looking sideways narrows the horizontal part of the head direction
                             // before the face frame is chosen. This keeps the face frame within
                             // the range that has sprites.
-                            a2.x *= 1f - vector6.magnitude / 3f;
-                            a2 = a2.normalized;
-                            if (Mathf.Abs(vector6.x) < 0.1f)
+                            headDirection.x *= 1f - lookOffset.magnitude / 3f;
+                            headDirection = headDirection.normalized;
+                            if (Mathf.Abs(lookOffset.x) < 0.1f)
                             {
-                                sLeaser.sprites[9].scaleX = ((num4 < 0f) ? -1f : 1f);
+                                sLeaser.sprites[9].scaleX = ((headRotation < 0f) ? -1f : 1f);
                             }
                             else
                             {
-                                sLeaser.sprites[9].scaleX = Mathf.Sign(vector6.x);
+                                sLeaser.sprites[9].scaleX = Mathf.Sign(lookOffset.x);
                             }
-                            (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + Mathf.RoundToInt(Mathf.Abs(Custom.AimFromOneVectorToAnother(Vector2.zero, a2) / 22.5f)).ToString());
+                            (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + Mathf.RoundToInt(Mathf.Abs(Custom.AimFromOneVectorToAnother(Vector2.zero, headDirection) / 22.5f)).ToString());
                         }
                         sLeaser.sprites[9].rotation = 0f;
                     }
                     else
                     {
-                        vector6 *= 0f;
-                        num5 = 0;
+                        lookOffset *= 0f;
+                        headFrame = 0;
                         (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("Face" + (self.player.dead ? "Dead" : "Stunned"));
-                        sLeaser.sprites[9].rotation = num4;
+                        sLeaser.sprites[9].rotation = headRotation;
                     }
                     // Co-op only. With bool1 set, the body, face and head are drawn in a fixed
                     // lean.
@@ -506,28 +506,28 @@ namespace FrogCat
                         sLeaser.sprites[0].scaleX += 0.35f;
                         sLeaser.sprites[1].rotation += 0.1f;
                         (sLeaser.sprites[9] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(self.DefaultFaceSprite(sLeaser.sprites[9].scaleX) + "5");
-                        sLeaser.sprites[9].rotation = num4 + 0.2f;
-                        vector3.y -= 1.9f;
-                        num4 = Mathf.Lerp(num4, 45f * Mathf.Sign(vector.x - vector2.x), 0.7f);
-                        vector6.x -= 0.2f;
+                        sLeaser.sprites[9].rotation = headRotation + 0.2f;
+                        headPos.y -= 1.9f;
+                        headRotation = Mathf.Lerp(headRotation, 45f * Mathf.Sign(bodyPos.x - hipsPos.x), 0.7f);
+                        lookOffset.x -= 0.2f;
                     }
-                    sLeaser.sprites[3].x = vector3.x - camPos.x;
-                    sLeaser.sprites[3].y = vector3.y - camPos.y;
-                    sLeaser.sprites[3].rotation = num4;
-                    sLeaser.sprites[3].scaleX = ((num4 < 0f) ? -1f : 1f);
+                    sLeaser.sprites[3].x = headPos.x - camPos.x;
+                    sLeaser.sprites[3].y = headPos.y - camPos.y;
+                    sLeaser.sprites[3].rotation = headRotation;
+                    sLeaser.sprites[3].scaleX = ((headRotation < 0f) ? -1f : 1f);
                     if (self.RenderAsPup && ModManager.MSC)
                     {
-                        (sLeaser.sprites[3] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("HeadC" + num5.ToString());
+                        (sLeaser.sprites[3] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("HeadC" + headFrame.ToString());
                     }
                     else
                     {
-                        (sLeaser.sprites[3] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("HeadA" + num5.ToString());
+                        (sLeaser.sprites[3] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("HeadA" + headFrame.ToString());
                     }
-                    sLeaser.sprites[9].x = vector3.x + vector6.x - camPos.x;
-                    sLeaser.sprites[9].y = vector3.y + vector6.y - 2f - camPos.y;
-                    Vector2 vector7 = Vector2.Lerp(self.legs.lastPos, self.legs.pos, timeStacker);
-                    sLeaser.sprites[4].x = vector7.x - camPos.x;
-                    sLeaser.sprites[4].y = vector7.y - camPos.y;
+                    sLeaser.sprites[9].x = headPos.x + lookOffset.x - camPos.x;
+                    sLeaser.sprites[9].y = headPos.y + lookOffset.y - 2f - camPos.y;
+                    Vector2 legsPos = Vector2.Lerp(self.legs.lastPos, self.legs.pos, timeStacker);
+                    sLeaser.sprites[4].x = legsPos.x - camPos.x;
+                    sLeaser.sprites[4].y = legsPos.y - camPos.y;
                     // The legs point opposite to legsDirection.
                     sLeaser.sprites[4].rotation = Custom.AimFromOneVectorToAnother(self.legsDirection, Vector2.zero);
                     sLeaser.sprites[4].isVisible = true;
@@ -544,18 +544,18 @@ namespace FrogCat
                     }
                     else if (self.player.bodyMode == Player.BodyModeIndex.CorridorClimb)
                     {
-                        int num6 = self.player.animationFrame;
+                        int climbFrame = self.player.animationFrame;
                         // Climbing frames above 6 reuse frames 0 to 6 with the sprite mirrored.
-                        if (num6 > 6)
+                        if (climbFrame > 6)
                         {
-                            num6 %= 6;
+                            climbFrame %= 6;
                             sLeaser.sprites[4].scaleX = -1f;
                         }
                         else
                         {
                             sLeaser.sprites[4].scaleX = 1f;
                         }
-                        elementName = "LegsAClimbing" + num6.ToString();
+                        elementName = "LegsAClimbing" + climbFrame.ToString();
                     }
                     else if (self.player.bodyMode == Player.BodyModeIndex.ClimbingOnBeam)
                     {
@@ -574,7 +574,7 @@ namespace FrogCat
                         {
                             elementName = "LegsAVerticalPole";
                             sLeaser.sprites[4].scaleX = ((self.player.flipDirection > 0) ? 1 : -1);
-                            sLeaser.sprites[4].y = Mathf.Clamp(sLeaser.sprites[4].y, vector2.y - 6f - camPos.y, vector2.y + 4f - camPos.y);
+                            sLeaser.sprites[4].y = Mathf.Clamp(sLeaser.sprites[4].y, hipsPos.y - 6f - camPos.y, hipsPos.y + 4f - camPos.y);
                             (sLeaser.sprites[7] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
                             (sLeaser.sprites[8] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("OnTopOfTerrainHand");
                         }
@@ -612,31 +612,31 @@ namespace FrogCat
                     (sLeaser.sprites[4] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName(elementName);
                     for (int j = 0; j < 2; j++)
                     {
-                        Vector2 vector8 = Vector2.Lerp(self.hands[j].lastPos, self.hands[j].pos, timeStacker);
+                        Vector2 handPos = Vector2.Lerp(self.hands[j].lastPos, self.hands[j].pos, timeStacker);
                         if (self.hands[j].mode != Limb.Mode.Retracted)
                         {
-                            sLeaser.sprites[5 + j].x = vector8.x - camPos.x;
-                            sLeaser.sprites[5 + j].y = vector8.y - camPos.y;
+                            sLeaser.sprites[5 + j].x = handPos.x - camPos.x;
+                            sLeaser.sprites[5 + j].y = handPos.y - camPos.y;
                             // Arm spread is largest, 4.5, when the hand is not retracting and
                             // shrinks as retractCounter grows.
-                            float num7 = 4.5f / (self.hands[j].retractCounter + 1f);
+                            float armSpread = 4.5f / (self.hands[j].retractCounter + 1f);
                             if ((self.player.animation == Player.AnimationIndex.StandOnBeam || self.player.animation == Player.AnimationIndex.BeamTip) && self.disbalanceAmount <= 40f && self.hands[j].mode == Limb.Mode.HuntRelativePosition)
                             {
-                                num7 *= self.disbalanceAmount / 40f;
+                                armSpread *= self.disbalanceAmount / 40f;
                             }
                             if (self.player.animation == Player.AnimationIndex.HangFromBeam)
                             {
-                                num7 *= 0.5f;
+                                armSpread *= 0.5f;
                             }
                             // Arm spread scales with the cosine of the body angle, so it is widest
                             // when the body is upright and zero when it lies horizontal.
-                            num7 *= Mathf.Abs(Mathf.Cos(Custom.AimFromOneVectorToAnother(vector2, vector) / 360f * Mathf.PI * 2f));
-                            Vector2 a3 = vector + Custom.RotateAroundOrigo(new Vector2((-1f + 2f * j) * num7, -3.5f), Custom.AimFromOneVectorToAnother(vector2, vector));
-                            (sLeaser.sprites[5 + j] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("PlayerArm" + Mathf.RoundToInt(Mathf.Clamp(Vector2.Distance(vector8, a3) / 2f, 0f, 12f)).ToString());
-                            sLeaser.sprites[5 + j].rotation = Custom.AimFromOneVectorToAnother(vector8, a3) + 90f;
+                            armSpread *= Mathf.Abs(Mathf.Cos(Custom.AimFromOneVectorToAnother(hipsPos, bodyPos) / 360f * Mathf.PI * 2f));
+                            Vector2 shoulderPos = bodyPos + Custom.RotateAroundOrigo(new Vector2((-1f + 2f * j) * armSpread, -3.5f), Custom.AimFromOneVectorToAnother(hipsPos, bodyPos));
+                            (sLeaser.sprites[5 + j] as FFacetElementNode).element = Futile.atlasManager.GetElementWithName("PlayerArm" + Mathf.RoundToInt(Mathf.Clamp(Vector2.Distance(handPos, shoulderPos) / 2f, 0f, 12f)).ToString());
+                            sLeaser.sprites[5 + j].rotation = Custom.AimFromOneVectorToAnother(handPos, shoulderPos) + 90f;
                             if (self.player.bodyMode == Player.BodyModeIndex.Crawl)
                             {
-                                sLeaser.sprites[5 + j].scaleY = ((vector.x < vector2.x) ? -1f : 1f);
+                                sLeaser.sprites[5 + j].scaleY = ((bodyPos.x < hipsPos.x) ? -1f : 1f);
                             }
                             else if (self.player.bodyMode == Player.BodyModeIndex.WallClimb)
                             {
@@ -644,7 +644,7 @@ namespace FrogCat
                             }
                             else
                             {
-                                sLeaser.sprites[5 + j].scaleY = Mathf.Sign(Custom.DistanceToLine(vector8, vector, vector2));
+                                sLeaser.sprites[5 + j].scaleY = Mathf.Sign(Custom.DistanceToLine(handPos, bodyPos, hipsPos));
                             }
                             if (self.player.animation == Player.AnimationIndex.HangUnderVerticalBeam)
                             {
@@ -656,8 +656,8 @@ namespace FrogCat
                         sLeaser.sprites[5 + j].isVisible = (self.hands[j].mode != Limb.Mode.Retracted && (self.player.animation != Player.AnimationIndex.ClimbOnBeam && self.player.animation != Player.AnimationIndex.ZeroGPoleGrab || !self.hands[j].reachedSnapPosition));
                         if ((self.player.animation == Player.AnimationIndex.ClimbOnBeam || self.player.animation == Player.AnimationIndex.HangFromBeam || self.player.animation == Player.AnimationIndex.GetUpOnBeam || self.player.animation == Player.AnimationIndex.ZeroGPoleGrab) && self.hands[j].reachedSnapPosition)
                         {
-                            sLeaser.sprites[7 + j].x = vector8.x - camPos.x;
-                            sLeaser.sprites[7 + j].y = vector8.y - camPos.y + ((self.player.animation != Player.AnimationIndex.ClimbOnBeam && self.player.animation != Player.AnimationIndex.ZeroGPoleGrab) ? 3f : 0f);
+                            sLeaser.sprites[7 + j].x = handPos.x - camPos.x;
+                            sLeaser.sprites[7 + j].y = handPos.y - camPos.y + ((self.player.animation != Player.AnimationIndex.ClimbOnBeam && self.player.animation != Player.AnimationIndex.ZeroGPoleGrab) ? 3f : 0f);
                             sLeaser.sprites[7 + j].isVisible = true;
                         }
                         else
@@ -667,45 +667,44 @@ namespace FrogCat
                     }
                     // The mark sprites float above the head, offset 30 units along the
                     // body-to-head direction and 30 units up.
-                    Vector2 vector9 = vector3 + Custom.DirVec(vector2, vector3) * 30f + new Vector2(0f, 30f);
-                    sLeaser.sprites[11].x = vector9.x - camPos.x;
-                    sLeaser.sprites[11].y = vector9.y - camPos.y;
+                    Vector2 markPos = headPos + Custom.DirVec(hipsPos, headPos) * 30f + new Vector2(0f, 30f);
+                    sLeaser.sprites[11].x = markPos.x - camPos.x;
+                    sLeaser.sprites[11].y = markPos.y - camPos.y;
                     sLeaser.sprites[11].alpha = Mathf.Lerp(self.lastMarkAlpha, self.markAlpha, timeStacker);
-                    sLeaser.sprites[10].x = vector9.x - camPos.x;
-                    sLeaser.sprites[10].y = vector9.y - camPos.y;
+                    sLeaser.sprites[10].x = markPos.x - camPos.x;
+                    sLeaser.sprites[10].y = markPos.y - camPos.y;
                     sLeaser.sprites[10].alpha = 0.2f * (Mathf.Lerp(self.lastMarkAlpha, self.markAlpha, timeStacker));
                     sLeaser.sprites[10].scale = 1f + Mathf.Lerp(self.lastMarkAlpha, self.markAlpha, timeStacker);
-                    float num8 = Mathf.Lerp(self.lastStretch, self.stretch, timeStacker);
+                    float stretch = Mathf.Lerp(self.lastStretch, self.stretch, timeStacker);
                     // The tongue mesh starts at rope segment 0 and is nudged 1 unit outward so it
                     // does not start inside the segment.
-                    vector = Vector2.Lerp(self.ropeSegments[0].lastPos, self.ropeSegments[0].pos, timeStacker);
-                    vector += Custom.DirVec(Vector2.Lerp(self.ropeSegments[1].lastPos, self.ropeSegments[1].pos, timeStacker), vector) * 1f;
+                    Vector2 tonguePos = Vector2.Lerp(self.ropeSegments[0].lastPos, self.ropeSegments[0].pos, timeStacker);
+                    tonguePos += Custom.DirVec(Vector2.Lerp(self.ropeSegments[1].lastPos, self.ropeSegments[1].pos, timeStacker), tonguePos) * 1f;
                     for (int k = 1; k < self.ropeSegments.Length; k++)
                     {
-                        float num10 = (float)k / (self.ropeSegments.Length - 1);
+                        float along = (float)k / (self.ropeSegments.Length - 1);
+                        Vector2 nextTonguePos;
                         // The last two rope points are pinned to the face sprite position in world
                         // space. This keeps the root of the tongue attached to the mouth and away
                         // from the lagging rope physics.
                         if (k < self.ropeSegments.Length - 2)
                         {
-                            vector2 = Vector2.Lerp(self.ropeSegments[k].lastPos, self.ropeSegments[k].pos, timeStacker);
+                            nextTonguePos = Vector2.Lerp(self.ropeSegments[k].lastPos, self.ropeSegments[k].pos, timeStacker);
                         }
                         else
                         {
-                            vector2 = new Vector2(sLeaser.sprites[9].x + camPos.x, sLeaser.sprites[9].y + camPos.y);
+                            nextTonguePos = new Vector2(sLeaser.sprites[9].x + camPos.x, sLeaser.sprites[9].y + camPos.y);
                         }
-                        Vector2 a4 = Custom.PerpendicularVector((vector - vector2).normalized);
+                        Vector2 perpendicular = Custom.PerpendicularVector((tonguePos - nextTonguePos).normalized);
                         // Tongue half-width is 0.2 at the ends and bulges toward the middle. Up to
                         // 1.6 is added there, scaled toward the stretch factor, so a stretched
                         // tongue gets thinner in the middle.
-                        float num11 = 0.2f + 1.6f * Mathf.Lerp(1f, num8, Mathf.Pow(Mathf.Sin(num10 * Mathf.PI), 0.7f));
-                        Vector2 vector10 = vector - a4 * num11;
-                        Vector2 vector11 = vector2 + a4 * num11;
-                        (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4, vector10 - camPos);
-                        (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4 + 1, vector + a4 * num11 - camPos);
-                        (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4 + 2, vector2 - a4 * num11 - camPos);
-                        (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4 + 3, vector11 - camPos);
-                        vector = vector2;
+                        float halfWidth = 0.2f + 1.6f * Mathf.Lerp(1f, stretch, Mathf.Pow(Mathf.Sin(along * Mathf.PI), 0.7f));
+                        (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4, tonguePos - perpendicular * halfWidth - camPos);
+                        (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4 + 1, tonguePos + perpendicular * halfWidth - camPos);
+                        (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4 + 2, nextTonguePos - perpendicular * halfWidth - camPos);
+                        (sLeaser.sprites[12] as TriangleMesh).MoveVertice((k - 1) * 4 + 3, nextTonguePos + perpendicular * halfWidth - camPos);
+                        tonguePos = nextTonguePos;
                     }
                     // The mesh is drawn only while the tongue is out, attached, or on an insect
                     // shot. Otherwise it would show along the body while retracted.
@@ -742,8 +741,8 @@ namespace FrogCat
                     {
                         // While recovering, malnourishment is shown 0.005 lower so the tint eases
                         // off. The tint strength grows with the square of malnourishment.
-                        float num13 = self.player.Malnourished ? self.malnourished : Mathf.Max(0f, self.malnourished - 0.005f);
-                        color = Color.Lerp(color, Color.Lerp(Color.white, rCam.currentPalette.fogColor, 0.5f), 0.2f * num13 * num13);
+                        float shownMalnourishment = self.player.Malnourished ? self.malnourished : Mathf.Max(0f, self.malnourished - 0.005f);
+                        color = Color.Lerp(color, Color.Lerp(Color.white, rCam.currentPalette.fogColor, 0.5f), 0.2f * shownMalnourishment * shownMalnourishment);
                     }
                     sLeaser.sprites[9].color = color;
                     if (self.gown != null)
